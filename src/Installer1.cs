@@ -42,7 +42,7 @@ namespace CSharpInstallerClassLibrary {
                 Directory.CreateDirectory(personalDirectory);
                 String fileName = "Place your files to be sealed in this folder.txt";
                 File.Copy(td + @"\" + fileName, personalDirectory + @"\" + fileName, false);
-                Process.Start(personalDirectory);
+                Process.Start("explorer.exe", "\"" + personalDirectory + "\"");
             }
             // The service inherits this as its working directory.
             Directory.SetCurrentDirectory(appLocation);
