@@ -12,6 +12,10 @@ class Setup {
             String[] pair = arg.Substring(1).Split(new char[] { '=' }, 2);
             installer.Context.Parameters[pair[0]] = pair.Length > 1 ? pair[1] : "";
         }
+        if (Array.IndexOf(args, "/u") >= 0) {
+            installer.Uninstall(null);
+            return;
+        }
         Hashtable state = new Hashtable();
         installer.Install(state);
         installer.Commit(state);

@@ -38,4 +38,13 @@ public class Installer1Tests {
             if (!Array.Exists(before, p => p.Id == process.Id))
                 process.Kill();
     }
+
+    [Fact]
+    public void UninstallStopsServices() {
+        Process first = Process.Start(Path.Combine(outDir, "FileSealerService.exe"));
+        Process second = Process.Start(Path.Combine(outDir, "FileSealerService.exe"));
+        new Installer1().Uninstall(null);
+        Assert.True(first.WaitForExit(1000));
+        Assert.True(second.WaitForExit(1000));
+    }
 }
