@@ -58,12 +58,19 @@ namespace CSharpInstallerClassLibrary {
                 processes.AddRange(Process.GetProcessesByName("FileSealerService.exe"));
                 processes.AddRange(Process.GetProcessesByName("FileSealerService"));
                 foreach (Process process in processes) {
-                    process.CloseMainWindow();
-                    // Each match gets 1.5 seconds to close before being killed, so three matches
-                    // add 4.5 seconds.
-                    System.Threading.Thread.Sleep(1500);
-                    if (!process.HasExited)
-                        process.Kill();
+                    try {
+                        process.CloseMainWindow();
+                        // Each match gets 1.5 seconds to close before being killed, so three matches
+                        // add 4.5 seconds.
+                        System.Threading.Thread.Sleep(1500);
+                        if (!process.HasExited)
+                            process.Kill();
+                    } catch (InvalidOperationException) {
+                        // It exited by itself before it was closed or killed.
+                    } catch (Exception ex) {
+                        // Shown, and the loop goes on to the next match.
+                        MessageBox.Show("Exception during uninstall: " + ex.ToString());
+                    }
                 }
             } catch (Exception ex) {
                 // The exception is shown rather than rethrown, so the uninstall carries on.

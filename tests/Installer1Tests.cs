@@ -3,6 +3,8 @@ using System.Collections;
 using System.Configuration.Install;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using CSharpInstallerClassLibrary;
 using Xunit;
 
@@ -43,8 +45,14 @@ public class Installer1Tests {
     public void UninstallStopsServices() {
         Process first = Process.Start(Path.Combine(outDir, "FileSealerService.exe"));
         Process second = Process.Start(Path.Combine(outDir, "FileSealerService.exe"));
-        new Installer1().Uninstall(null);
+        Process third = Process.Start(Path.Combine(outDir, "FileSealerService.exe"));
+        Task uninstall = Task.Run(() => new Installer1().Uninstall(null));
+        // second exits by itself while Uninstall waits on first.
+        Thread.Sleep(750);
+        second.Kill();
+        second.WaitForExit();
+        uninstall.Wait();
         Assert.True(first.WaitForExit(1000));
-        Assert.True(second.WaitForExit(1000));
+        Assert.True(third.WaitForExit(1000));
     }
 }
