@@ -42,7 +42,7 @@ public class Installer1Tests {
     }
 
     [Fact]
-    public void UninstallStopsServices() {
+    public async Task UninstallStopsServices() {
         Process first = Process.Start(Path.Combine(outDir, "FileSealerService.exe"));
         Process second = Process.Start(Path.Combine(outDir, "FileSealerService.exe"));
         Process third = Process.Start(Path.Combine(outDir, "FileSealerService.exe"));
@@ -51,7 +51,7 @@ public class Installer1Tests {
         Thread.Sleep(750);
         second.Kill();
         second.WaitForExit();
-        uninstall.Wait();
+        await uninstall;
         Assert.True(first.WaitForExit(1000));
         Assert.True(third.WaitForExit(1000));
     }
